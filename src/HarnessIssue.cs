@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A clickable defect on an inspection prefab. The controller sets onClick, and it needs a child
+/// named "highlight".
+/// </summary>
+public class HarnessIssue : MonoBehaviour
+{
+    new Collider collider;
+    GameObject highlight;
+    public ClickDelegate onClick;
+    public bool selected = false;
+
+    public bool restrictButtonDuringTweening = false;
+    protected UITweener[] tweensOnButton;
+
+    public float sliderPosition;
+    public bool notAnIssue = false;
+    /// <summary>
+    /// This hides Object.name, so the controller's label shows this field and not the GameObject's
+    /// name.
+    /// </summary>
+    public string name;
+
+    //I-Beam clamp CatchPoint exclusive issues
+    public GameObject exclusiveObject;
+    /// <summary>
+    /// Picking this issue stops the controller from also picking the issue named here.
+    /// </summary>
+    public HarnessIssue exclusiveIssue;
+
+    public AudioClip selectSound;
+
+    void Awake ()
+    {
+        //Get the highlight
+        collider = this.gameObject.GetComponent<Collider>();
+        highlight = this.transform.FindChild("highlight").gameObject;
+
+        SetHightlight(false);
+
+        GetTweens();
+    }
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+
+    void OnClick ()
+    {
+        if (CheckButtonObjectTweening())
+            return;
+
+        // onClick is null after Reset until the controller activates the issue, so clicking an
+        // inactive issue throws.
+        onClick(this.gameObject);
+        selected = true;
+        SetHightlight(true);
+        AudioManager.instance.PlaySFXClip(selectSound);
+    }
+
+    void OnHover (bool isOver)
+    {
+        if (CheckButtonObjectTweening())
+            return;
+
+        // A selected issue stays highlighted even when the cursor leaves it.
+        if (selected)
+        {
+            return;
+        }
+
+        SetHightlight(isOver);
+    }
+
+    void SetHightlight(bool on)
+    {
+        highlight.SetActive(on);
+    }
+
+    //We can turn off highlight or disable the collider box if we are able to see the harness being highlighted by other issues
+    public void ToggleCollider(bool on)
+    {
+        collider.enabled = on;
+    }
+
+    public void Reset ()
+    {
+        SetHightlight(false);
+        collider.enabled = true;
+        onClick = null;
+    }
+
+    protected void GetTweens()
+    {
+        UITweener[] comp = this.GetComponents<UITweener>();
+        UITweener[] comp2 = this.GetComponentsInParent<UITweener>();
+
+        // Gathers the tweens on this object and on its parents, so clicks are blocked while any
+        // surrounding UI is animating. GetComponentsInParent also includes this object, so its own
+        // tweens appear twice.
+        tweensOnButton = new UITweener[comp.Length + comp2.Length];
+        comp.CopyTo(tweensOnButton, 0);
+        comp2.CopyTo(tweensOnButton, comp.Length);
+    }
+
+    //If any of the button tweens are active => return true else => return false
+    protected bool CheckButtonObjectTweening()
+    {
+        if (restrictButtonDuringTweening == false)
+            return false;
+
+        bool isActive = false;
+
+        for (int i = 0; i < tweensOnButton.Length; i++)
+        {
+            if (tweensOnButton[i].enabled == true)
+            {
+                isActive = true;
+            }
+        }
+
+        return isActive;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RopeSetting {
+    public float length;
+    public float breakLimit;
+}
