@@ -143,6 +143,7 @@ public class BasicController : MonoBehaviour
 		this.safetyFactor = (float)this.correctChoicesMade / (float)this.totalNumberOfCoices;
 		// The ratio becomes a whole percentage: 7 of 9 correct gives 78.
 		int safetyFactorPercentage = Mathf.RoundToInt(this.safetyFactor * 100f);
+		this.endScreen.SetStars(starNumber);
 		this.endScreen.SetFallsCount(this.numberOfFalls);
 		this.endScreen.SetScoreString(this.totalScore.ToString());
 		this.endScreen.SetSafetyFactor(safetyFactorPercentage.ToString());

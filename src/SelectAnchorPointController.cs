@@ -50,8 +50,8 @@ public class SelectAnchorPointController : MonoBehaviour
 		GameStateData.instance.wasIBeamInScene = wasIBeamInScene;
 		GameStateData.instance.selectedAnchorPointType = this.selectedPoint.type;
 		GameStateData.instance.selectedAnchorPoint = this.selectedPoint;
-		// A goodness outside Great, Ok and Bad adds no points, but the step still ends.
-		if (this.selectedPoint.GetGoodness() == Feedback.Goodness.Great)
+		// A goodness outside Good, Ok and Bad adds no points, but the step still ends.
+		if (this.selectedPoint.GetGoodness() == Feedback.Goodness.Good)
 		{
 			this.game.AddGoodPoints();
 		}

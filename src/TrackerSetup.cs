@@ -9,6 +9,7 @@ public class TrackerSetup : MonoBehaviour {
 
     // Use this for initialization
     void Start() {
+        TrackerControl.Setup(GetComponent<SCORM12Tracker>());
 
     }
 }

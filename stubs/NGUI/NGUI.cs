@@ -1,0 +1,203 @@
+// Stand-in for the NGUI interface kit: widgets, buttons, tweens, event delegates and the pointer
+// (UICamera) that delivers clicks, hovers and drags to a named object. Labels and grids print what
+// they show.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+	public Color color = new Color(1f, 1f, 1f, 1f);
+	public float alpha { get { return color.a; } set { color.a = value; } }
+}
+
+public class UILabel : UIWidget
+{
+	string shown;
+	public string text { get { return shown; } set { shown = value; Debug.Log("[" + name + "] " + value); } }
+}
+
+public class UISprite : UIWidget
+{
+	public float fillAmount = 1f;
+	public string spriteName;
+}
+
+public class UITexture : UIWidget
+{
+	public Texture mainTexture;
+}
+
+public class UISlider : MonoBehaviour
+{
+	public float value;
+}
+
+public class UIToggle : MonoBehaviour
+{
+	public bool value;
+	public void Set(bool state) { value = state; }
+}
+
+public class UIGrid : MonoBehaviour
+{
+	/// <summary>Prints the children's names in their order.</summary>
+	public void Reposition()
+	{
+		Debug.Log("[" + name + "] " + string.Join(", ", transform.Cast<Transform>().Select(t => t.name)));
+	}
+}
+
+/// <summary>Enabled is its collider's state, so a disabled button takes no click.</summary>
+public class UIButton : MonoBehaviour
+{
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	public bool isEnabled
+	{
+		get { var c = GetComponent<Collider>(); return c != null && c.enabled; }
+		set { var c = GetComponent<Collider>(); if (c != null) c.enabled = value; }
+	}
+
+	void OnClick() { EventDelegate.Execute(onClick); }
+}
+
+/// <summary>A target and the name of its method, private ones included.</summary>
+[Serializable]
+public class EventDelegate
+{
+	public MonoBehaviour target;
+	public string methodName;
+
+	public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
+	EventDelegate() { }
+
+	public void Execute()
+	{
+		if (target != null && !Engine.Call(target, methodName)) Debug.LogError("No method " + methodName + " on " + target.GetType().Name);
+	}
+
+	public static void Execute(List<EventDelegate> list)
+	{
+		if (list == null) return;
+		foreach (var d in list.ToArray()) d.Execute();
+	}
+}
+
+/// <summary>
+/// Moves its factor from 0 to 1 (forward) or 1 to 0 (reverse) over duration after delay, in real
+/// time, calling OnUpdate each frame and onFinished at the end. Starts stopped.
+/// </summary>
+public abstract class UITweener : MonoBehaviour
+{
+	public float duration = 1f;
+	public float delay;
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
+	public float tweenFactor;
+	int direction = 1;
+	float delayLeft;
+
+	protected UITweener() { enabled = false; }
+
+	public void PlayForward() { Play(1); }
+	public void PlayReverse() { Play(-1); }
+	void Play(int dir) { direction = dir; delayLeft = delay; enabled = true; }
+
+	public void ResetToBeginning()
+	{
+		tweenFactor = direction > 0 ? 0f : 1f;
+		Sample(tweenFactor, false);
+	}
+
+	public void Sample(float factor, bool isFinished) { OnUpdate(Mathf.Clamp01(factor), isFinished); }
+
+	protected abstract void OnUpdate(float factor, bool isFinished);
+
+	void Update()
+	{
+		float dt = RealTime.deltaTime;
+		if (delayLeft > 0f) { delayLeft -= dt; return; }
+		tweenFactor = Mathf.Clamp01(tweenFactor + direction * (duration > 0f ? dt / duration : 1f));
+		bool done = direction > 0 ? tweenFactor >= 1f : tweenFactor <= 0f;
+		Sample(tweenFactor, done);
+		if (done)
+		{
+			enabled = false;
+			EventDelegate.Execute(onFinished);
+		}
+	}
+
+	public static T Begin<T>(GameObject go, float duration) where T : UITweener
+	{
+		T comp = go.GetComponent<T>() ?? go.AddComponent<T>();
+		comp.duration = duration;
+		comp.tweenFactor = 0f;
+		comp.Play(1);
+		return comp;
+	}
+}
+
+/// <summary>Its value is the alpha of the widget on its object.</summary>
+public class TweenAlpha : UITweener
+{
+	public float from = 1f;
+	public float to = 1f;
+	float ownValue = 1f;
+
+	public float value
+	{
+		get { var w = GetComponent<UIWidget>(); return w != null ? w.alpha : ownValue; }
+		set { var w = GetComponent<UIWidget>(); if (w != null) w.alpha = value; ownValue = value; }
+	}
+
+	protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
+}
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float factor, bool isFinished) { transform.localPosition = Vector3.Lerp(from, to, factor); }
+}
+
+public class MouseOrTouch
+{
+	public bool isOverUI;
+}
+
+/// <summary>
+/// The pointer. Touches come from swipes over the 3D scene, so none is over the UI. A click, hover
+/// or drag reaches a named active object whose collider is enabled.
+/// </summary>
+public class UICamera : MonoBehaviour
+{
+	public static MouseOrTouch GetTouch(int id, bool createIfMissing = false) { return new MouseOrTouch(); }
+
+	static bool Deliver(string objectName, string message, object arg)
+	{
+		GameObject go = GameObject.Find(objectName);
+		Collider col = go == null ? null : go.GetComponent<Collider>();
+		if (col == null || !col.enabled) return false;
+		go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	public static bool Click(string objectName) { return Deliver(objectName, "OnClick", null); }
+	public static bool Hover(string objectName, bool isOver) { return Deliver(objectName, "OnHover", isOver); }
+	public static bool DragOver(string objectName) { return Deliver(objectName, "OnDragOver", null); }
+}
+
+public static class RealTime
+{
+	public static float deltaTime { get { return Time.unscaledDeltaTime; } }
+}
+
+public static class NGUITools
+{
+	public static T AddMissingComponent<T>(this GameObject go) where T : Component
+	{
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+}
