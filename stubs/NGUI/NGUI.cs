@@ -187,6 +187,12 @@ public class UICamera : MonoBehaviour
 	public static bool Click(string objectName) { return Deliver(objectName, "OnClick", null); }
 	public static bool Hover(string objectName, bool isOver) { return Deliver(objectName, "OnHover", isOver); }
 	public static bool DragOver(string objectName) { return Deliver(objectName, "OnDragOver", null); }
+
+	/// <summary>The names a click can reach: active objects whose collider is enabled.</summary>
+	public static List<string> Clickable()
+	{
+		return Engine.scene.ToArray().SelectMany(root => root.GetComponentsInChildren<Collider>()).Where(c => c.enabled).Select(c => c.name).Distinct().ToList();
+	}
 }
 
 public static class RealTime

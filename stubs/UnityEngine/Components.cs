@@ -104,9 +104,11 @@ namespace UnityEngine
 		public float length;
 	}
 
+	/// <summary>Prints the volume when it changes.</summary>
 	public static class AudioListener
 	{
-		public static float volume = 1f;
+		static float level = 1f;
+		public static float volume { get { return level; } set { if (value != level) Debug.Log("[volume] " + value); level = value; } }
 	}
 
 	/// <summary>Prints the clip it plays.</summary>

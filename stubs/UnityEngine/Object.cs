@@ -89,17 +89,42 @@ namespace UnityEngine
 			return copy;
 		}
 
-		internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+		/// <summary>The fields the engine serializes; every field of a stand-in's own types.</summary>
+		static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
-			for (Type t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool stubField = f.DeclaringType.Assembly == typeof(Object).Assembly;
 					if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (!stubField && !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
-					object value = f.GetValue(from);
-					if (CopyValue(value, map, out object copied)) f.SetValue(to, copied);
+					if (stubField || f.IsPublic || f.IsDefined(typeof(SerializeField))) yield return f;
 				}
+		}
+
+		internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+		{
+			foreach (var f in SerializedFields(from.GetType()))
+				if (CopyValue(f.GetValue(from), map, out object copied)) f.SetValue(to, copied);
+		}
+
+		/// <summary>
+		/// As the engine deserializes a new script: empty strings, lists and arrays, and serializable
+		/// classes made, where a field holds null.
+		/// </summary>
+		internal static void FillSerialized(object target, int depth = 0)
+		{
+			if (depth > 3 || target.GetType().Assembly == typeof(Object).Assembly) return;
+			foreach (var f in SerializedFields(target.GetType()))
+			{
+				Type t = f.FieldType;
+				if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(t) || t.IsValueType) continue;
+				object value = null;
+				if (t == typeof(string)) value = "";
+				else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+				else if (t.IsSerializable && !t.IsAbstract && t.Namespace == null) { value = Activator.CreateInstance(t, true); FillSerialized(value, depth + 1); }
+				if (value != null) f.SetValue(target, value);
+			}
 		}
 
 		static bool CopyValue(object value, Dictionary<Object, Object> map, out object copied)
@@ -188,7 +213,9 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
-			return Attach((Component)Activator.CreateInstance(type, true), true);
+			var component = (Component)Activator.CreateInstance(type, true);
+			FillSerialized(component);
+			return Attach(component, true);
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 

@@ -76,10 +76,14 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
 		static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
-		/// <summary>Makes the object a prefab asset: out of the scene, never awake, loadable under that path.</summary>
+		/// <summary>
+		/// Makes the object a prefab asset: out of the scene, never awake, loadable under that path. Build
+		/// it inactive, so that nothing in it wakes, and it is marked active here.
+		/// </summary>
 		public static void Register(string path, GameObject prefab)
 		{
 			prefab.asset = true;
+			prefab.SetActiveSilently(true);
 			prefab.transform.SetParent(null, false);
 			Engine.scene.Remove(prefab);
 			registered[path] = prefab;
