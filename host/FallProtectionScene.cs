@@ -194,6 +194,8 @@ public static class FallProtectionScene
 	/// <summary>Builds the scene; the engine runs Awake on it once it is built.</summary>
 	public static void Build()
 	{
+		// First, so that its Start applies the saved mute before the mute buttons read it.
+		FallProtectionController game = Add<FallProtectionController>("FallProtectionController");
 		Transform ui = Make("UI Root").transform;
 
 		CameraController cameraController = Add<CameraController>("3D Camera");
@@ -201,7 +203,7 @@ public static class FallProtectionScene
 		Add<AudioManager>("AudioManager");
 		FillPlaylist(Add<MusicCoordinator>("MusicCoordinator"));
 
-		StopSplash splash = Add<StopSplash>("Splash", ui, typeof(UISprite));
+		StopSplash splash = Add<StopSplash>("Splash", null, typeof(UISprite)); // at the root, as DontDestroyOnLoad keeps it
 		splash.splashTween = Tween<TweenAlpha>(splash.gameObject, 1f);
 		splash.splashTween.from = 1f;
 		splash.splashTween.to = 0f;
@@ -234,7 +236,6 @@ public static class FallProtectionScene
 		feedback.badColor = new Color(0.9f, 0.1f, 0.1f);
 
 		SkillArcadeUIManager platform = Add<SkillArcadeUIManager>("SkillArcadeUI", ui);
-		FallProtectionController game = Add<FallProtectionController>("FallProtectionController");
 		BasicController basic = Add<BasicController>("BasicController");
 
 		GameObject scoreBarBasic = Make("ScoreBar_Basic", ui);

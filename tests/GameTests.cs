@@ -110,7 +110,8 @@ public class GameTests
 		Play.Click("Replay");
 		Play.Wait(1f);
 		Assert.True(game == null);
-		Assert.NotNull(GameObject.Find("FallProtectionController"));
+		Play.Click("Start");
+		Assert.Equal("Fall Protection", Play.Find<UITexture>("TitleCardTexture").mainTexture.name);
 	}
 
 	[Fact]
