@@ -57,6 +57,17 @@ static class Play
 		Engine.Run(seconds);
 	}
 
+	/// <summary>What the action prints, as the player would see it.</summary>
+	public static string Printed(System.Action action)
+	{
+		TextWriter console = System.Console.Out;
+		StringWriter printed = new StringWriter();
+		System.Console.SetOut(printed);
+		try { action(); }
+		finally { System.Console.SetOut(console); }
+		return printed.ToString();
+	}
+
 	/// <summary>Finds an issue and swaps the device until one comes clean (or, not finding any, passes it at once), then Safe.</summary>
 	public static void Inspect(string step, bool findIssues)
 	{
