@@ -191,7 +191,7 @@ public class UICamera : MonoBehaviour
 	/// <summary>The names a click can reach: active objects whose collider is enabled.</summary>
 	public static List<string> Clickable()
 	{
-		return Engine.scene.ToArray().SelectMany(root => root.GetComponentsInChildren<Collider>()).Where(c => c.enabled).Select(c => c.name).Distinct().ToList();
+		return Engine.Live<Collider>().Where(c => c.enabled).Select(c => c.name).Distinct().ToList();
 	}
 }
 

@@ -55,7 +55,7 @@ namespace UnityEngine
 			c.wait = c.routine.Current is WaitForSeconds w ? w.seconds : 0f;
 		}
 
-		static IEnumerable<T> Live<T>() where T : Component
+		internal static IEnumerable<T> Live<T>() where T : Component
 		{
 			return scene.ToArray().SelectMany(root => root.GetComponentsInChildren<T>()).ToArray();
 		}
