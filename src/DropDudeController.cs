@@ -74,8 +74,7 @@ public class DropDudeController : MonoBehaviour
 		int streakToWin = expert ? game.streakNeededToWin_Expert : game.streamNeededToWin_Heroic;
 		if (FallProtectionController.currentStreak >= streakToWin)
 		{
-			float safetyRating = (float)game.basicController.correctChoicesMade / (float)game.basicController.totalNumberOfCoices;
-			if (expert && safetyRating >= 0.95f)
+			if (expert && game.basicController.safetyFactor >= 0.95f)
 			{
 				PlayerPrefs.SetInt("EarnedExpertBadge", 1);
 			}
