@@ -97,21 +97,31 @@ public class FallStepTests
 		Assert.Equal(new[] { FailureReason.ImproperAnchor, FailureReason.RopeLanyard }, state.failureStates.ConvertAll(f => f.reason));
 	}
 
-	[Fact]
-	public void ExpertStreakOfSafeFallsWinsAndUnlocksHeroic()
+	/// <summary>
+	/// Unlocks the mode with the badge before it, signed in, and plays three rounds on the bridge; the
+	/// game is not over before the last, and the bar's label counts each one.
+	/// </summary>
+	static void ThreeRounds(string mode, string badge, string bridge, string barLabel, string anchor, string anchorage, string connector)
 	{
 		Play.Reset();
-		PlayerPrefs.SetInt("EarnedBasicBadge", 1);
+		PlayerPrefs.SetInt(badge, 1);
 		WebComms.signedIn = true;
-		Play.Scene("Bridge_Steel_1");
-		Play.Click("Expert");
+		Play.Scene(bridge);
+		Play.Click(mode);
 		for (int round = 1; round <= 3; round++)
 		{
 			if (round > 1) Play.Click("DropOK");
-			Play.Round("I-Beam", "BeamClamp", "RetractingLanyard|ShockAbsorbingLanyard");
-			Play.NextBridge("Bridge_Steel_1");
-			Assert.Equal(round.ToString(), Play.Find<UILabel>("ScoreBar_Expert_Streak").text);
+			Assert.Null(Play.Find<UILabel>("EndMainLabel").text);
+			Play.Round(anchor, anchorage, connector);
+			Play.NextBridge(bridge);
+			Assert.Equal(round.ToString(), Play.Find<UILabel>(barLabel).text);
 		}
+	}
+
+	[Fact]
+	public void ExpertStreakOfSafeFallsWinsAndUnlocksHeroic()
+	{
+		ThreeRounds("Expert", "EarnedBasicBadge", "Bridge_Steel_1", "ScoreBar_Expert_Streak", "I-Beam", "BeamClamp", "RetractingLanyard|ShockAbsorbingLanyard");
 
 		Assert.Equal(3, FallProtectionController.currentLoop);
 		Assert.Equal("YOU WON!", Play.Find<UILabel>("EndMainLabel").text);
@@ -122,19 +132,7 @@ public class FallStepTests
 	[Fact]
 	public void HeroicThreeUnsafeFallsStrikeOut()
 	{
-		Play.Reset();
-		PlayerPrefs.SetInt("EarnedExpertBadge", 1);
-		WebComms.signedIn = true;
-		Play.Scene("Bridge_Concrete_2");
-		Play.Click("Heroic");
-		for (int round = 1; round <= 3; round++)
-		{
-			if (round > 1) Play.Click("DropOK");
-			Assert.Null(GameObject.Find("EndMainLabel").GetComponent<UILabel>().text);
-			Play.Round("Yellow Guardrail", "Lanyard", "RetractingLanyard");
-			Play.NextBridge("Bridge_Concrete_2");
-			Assert.Equal(round.ToString(), Play.Find<UILabel>("ScoreBar_Heroic_Strikes").text);
-		}
+		ThreeRounds("Heroic", "EarnedExpertBadge", "Bridge_Concrete_2", "ScoreBar_Heroic_Strikes", "Yellow Guardrail", "Lanyard", "RetractingLanyard");
 
 		Assert.Equal("YOU STRUCK OUT!", Play.Find<UILabel>("EndMainLabel").text);
 		Assert.Equal("3", Play.Find<UILabel>("EndFallsLabel").text);

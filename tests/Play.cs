@@ -83,11 +83,8 @@ static class Play
 		Wait(2f);
 	}
 
-	/// <summary>
-	/// One round from the first step to the worker at rest: anchor, anchorage device, the first of the
-	/// "A|B" connectors on offer, the inspections (issues found, except in the step named by miss).
-	/// </summary>
-	public static void Round(string anchor, string anchorage, string connector, string miss = null)
+	/// <summary>From the first step to the connecting-device step: anchor, the lifeline inspection after a lifeline anchor, anchorage device.</summary>
+	public static void PickAnchorAndDevice(string anchor, string anchorage, string miss = null)
 	{
 		Wait(2f);
 		Click(anchor);
@@ -97,6 +94,15 @@ static class Play
 		Click(anchorage);
 		Click("AnchorageOK");
 		Wait(3f);
+	}
+
+	/// <summary>
+	/// One round from the first step to the worker at rest: anchor, anchorage device, the first of the
+	/// "A|B" connectors on offer, the inspections (issues found, except in the step named by miss).
+	/// </summary>
+	public static void Round(string anchor, string anchorage, string connector, string miss = null)
+	{
+		PickAnchorAndDevice(anchor, anchorage, miss);
 		Click(System.Array.Find(connector.Split('|'), c => GameObject.Find(c) != null));
 		Click("ConnectionOK");
 		Wait(3f);

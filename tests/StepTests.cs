@@ -57,13 +57,7 @@ public class StepTests
 		Play.Reset();
 		Play.Scene("Bridge_Concrete_2");
 		Play.Click("Start");
-		Play.Wait(2f);
-		Play.Click("Yellow Guardrail");
-		Play.Click("AnchorPointOK");
-		Play.Wait(3f);
-		Play.Click("Lanyard");
-		Play.Click("AnchorageOK");
-		Play.Wait(3f);
+		Play.PickAnchorAndDevice("Yellow Guardrail", "Lanyard");
 
 		Assert.Equal(21f, GameStateData.instance.fallHeight);
 		Assert.Equal("_concrete_18ft_Guardrail(Clone)", Play.Find<Transform>("BuildingSpawnPoint").GetChild(0).name);
@@ -135,13 +129,7 @@ public class StepTests
 		Play.Reset();
 		Play.Scene("Bridge_Concrete_2");
 		Play.Click("Start");
-		Play.Wait(2f);
-		Play.Click("Concrete Anchor");
-		Play.Click("AnchorPointOK");
-		Play.Wait(3f);
-		Play.Click("Lanyard");
-		Play.Click("AnchorageOK");
-		Play.Wait(3f);
+		Play.PickAnchorAndDevice("Concrete Anchor", "Lanyard");
 		Play.Click("RetractingLanyard");
 		Play.Click("ConnectionOK");
 		Play.Wait(4f);
