@@ -58,7 +58,6 @@ public class Localizer {
 	void Refresh() {
 		LoadStrings();
 		SelectLanguage(currentLanguage);
-		translateStrings();
 	}
 
 	void translateStrings() {
@@ -149,6 +148,7 @@ public class Localizer {
 			instance.currentStrings = new Dictionary<string, string>();
 			instance.currentLanguage = string.Empty;
 		}
+		instance.translateStrings();
 	}
 
 	public static bool HasString(string token) {

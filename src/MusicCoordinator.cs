@@ -236,6 +236,10 @@ public class MusicCoordinator : MonoBehaviour
 		// s may be null when a playlist has no songs, and the shown code does not check for it.
 		instance.source.clip = s.Clip;
 		
+		//stop the running fade, so its last step does not land on this song's volume
+		if(instance.volumeFader != null)
+			instance.StopCoroutine(instance.volumeFader);
+		
 		if(s.FadeIn)
 			FadeVolume(s.FadeInFrom, s.Volume, s.FadeInDuration);
 		else

@@ -160,7 +160,10 @@ public class ServiceTests
 		MusicCoordinator coordinator = new GameObject("MusicCoordinator").AddComponent<MusicCoordinator>();
 		IList playlists = (IList)typeof(MusicCoordinator).GetField("playlists", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(coordinator);
 		playlists.Add(Playlist("menu", true, "Menu Theme"));
-		playlists.Add(Playlist("level", false, "One", "Two"));
+		object level = Playlist("level", false, "One", "Two");
+		object one = ((IList)level.GetType().GetField("songs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(level))[0];
+		one.GetType().GetField("fadeOut", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(one, true);
+		playlists.Add(level);
 		Engine.Tick();
 		Assert.Equal("One", Music.clip.name);
 
@@ -172,6 +175,7 @@ public class ServiceTests
 		MusicCoordinator.SetupRandomPlaylist(true);
 		Play.Wait(10.1f);
 		Assert.Equal("Two", Music.clip.name);
+		Assert.Equal(1f, Music.volume);
 		Play.Wait(10.1f);
 		Assert.Equal("Two", Music.clip.name);
 		Assert.False(MusicCoordinator.IsPlayingSpecificPlaylist);
@@ -190,6 +194,7 @@ public class ServiceTests
 
 		Localizer.SelectLanguage("fr");
 		Assert.Equal("ouvrier", Localizer.Translate("${name}"));
+		Assert.Equal("Attachez-vous, ouvrier !", Localizer.Translate("${greeting}"));
 		Assert.True(Localizer.UseMetric);
 		Localizer.SelectLanguage("de");
 		Assert.Equal("worker", Localizer.Translate("${name}"));
