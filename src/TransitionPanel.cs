@@ -14,7 +14,6 @@ public class TransitionPanel : MonoBehaviour
 		frontTexture.mainTexture = texture;
 		frontTexture.color = frontColor;
 		background.color = backColor;
-		Debug.Log("[title card] " + (texture == null ? "" : texture.name));
 		showTweens.Play();
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the NGUI interface kit: widgets, buttons, tweens, event delegates and the pointer
-// (UICamera) that delivers clicks, hovers and drags to a named object. Labels and grids print what
-// they show.
+// (UICamera) that delivers clicks, hovers and drags to a named object. Labels, textures, sliders and
+// grids print what they show.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,14 +24,26 @@ public class UISprite : UIWidget
 	public string spriteName;
 }
 
+/// <summary>Prints its texture's name when it changes.</summary>
 public class UITexture : UIWidget
 {
-	public Texture mainTexture;
+	Texture shown;
+	public Texture mainTexture
+	{
+		get { return shown; }
+		set { if (value != shown) Debug.Log("[" + name + "] " + (value == null ? "" : value.name)); shown = value; }
+	}
 }
 
+/// <summary>Prints its value when it crosses a tenth.</summary>
 public class UISlider : MonoBehaviour
 {
-	public float value;
+	float shown;
+	public float value
+	{
+		get { return shown; }
+		set { if (Mathf.FloorToInt(value * 10f) != Mathf.FloorToInt(shown * 10f)) Debug.Log("[" + name + "] " + value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)); shown = value; }
+	}
 }
 
 public class UIToggle : MonoBehaviour
