@@ -127,6 +127,23 @@ public static class FallProtectionScene
 		return tween;
 	}
 
+	/// <summary>An alpha tween on the object, which starts at its from end.</summary>
+	static TweenAlpha Fade(GameObject go, float from, float to, float duration = 0.3f)
+	{
+		TweenAlpha tween = Tween<TweenAlpha>(go, duration);
+		tween.value = tween.from = from;
+		tween.to = to;
+		return tween;
+	}
+
+	/// <summary>A position tween that slides the object in from below the screen, where it starts.</summary>
+	static TweenPosition Slide(GameObject go)
+	{
+		TweenPosition tween = Tween<TweenPosition>(go, 0.3f);
+		tween.from = go.transform.localPosition = new Vector3(0f, -1000f, 0f);
+		return tween;
+	}
+
 	static TweenGroup Group(params UITweener[] tweens) { return new TweenGroup { tweens = tweens }; }
 
 	static Texture2D Texture(string name) { return new Texture2D { name = name }; }
@@ -179,14 +196,14 @@ public static class FallProtectionScene
 		HarnessInspectController inspect = Add<HarnessInspectController>("Inspect" + name);
 		inspect.safeButtonToggle = Button(name + "Safe", ui, Call(inspect, "Analyze"));
 		ToggleEnabled discard = Button(name + "Discard", ui, Call(inspect, "SwapHarness"));
-		inspect.discardButtonTween = Tween<TweenAlpha>(discard.gameObject, 0.3f);
+		inspect.discardButtonTween = Fade(discard.gameObject, 0f, 1f);
 		inspect.issueLabel = Label(name + "IssueLabel", ui);
 		inspect.slideRange = 2f;
 		inspect.sliderOffset = 1f;
 		inspect.touchDragSpeed = 0.01f;
 		inspect.minIssues = 1;
 		inspect.maxIssues = 2;
-		inspect.harnessLeaveTargetPos = new Vector3(5.62f, 0f, 0f);
+		inspect.harnessLeaveTargetPos = new Vector3(1000f, 0f, 0f); // off the screen
 		inspect.swapMessage = "Good call! Here's a replacement.";
 		return inspect;
 	}
@@ -264,7 +281,7 @@ public static class FallProtectionScene
 		Set(endScreen, "oneStar", Texture("1 star"));
 		Set(endScreen, "twoStars", Texture("2 stars"));
 		Set(endScreen, "threeStars", Texture("3 stars"));
-		endScreen.onStart = Group(Tween<TweenAlpha>(endScreen.gameObject, 0.5f));
+		endScreen.onStart = Group(Fade(endScreen.gameObject, 0f, 1f, 0.5f));
 		endScreen.startButtonPressed = Group();
 		endScreen.menuButtonPressed = Group();
 
@@ -294,7 +311,7 @@ public static class FallProtectionScene
 		anchorPoint.okButtonToggle = Button("AnchorPointOK", ui, Call(anchorPoint, "ConfirmSelection"));
 		anchorPoint.okButtonToggle.GetComponent<Collider>().enabled = false;
 		anchorPoint.buttonLabel = Label("AnchorPointLabel", anchorPoint.okButtonToggle.transform);
-		anchorPoint.okButtonContainerTween = Tween<TweenPosition>(anchorPoint.okButtonToggle.gameObject, 0.3f);
+		anchorPoint.okButtonContainerTween = Slide(anchorPoint.okButtonToggle.gameObject);
 
 		HarnessInspectController lifeline = Inspection("Lifeline", ui);
 		lifeline.isLifelineStep = true;
@@ -307,19 +324,24 @@ public static class FallProtectionScene
 
 		// Step 1: pick an anchorage device.
 		SelectAnchorDeviceController anchorDevice = Add<SelectAnchorDeviceController>("SelectAnchorageDevice");
-		anchorDevice.anchorageOptionsTween_3 = Tween<TweenPosition>(Make("AnchorageOptions3", ui), 0.3f);
-		anchorDevice.anchorageOptionsTween_2 = Tween<TweenPosition>(Make("AnchorageOptions2", ui), 0.3f);
+		anchorDevice.anchorageOptionsTween_3 = Slide(Make("AnchorageOptions3", ui));
+		anchorDevice.anchorageOptionsTween_2 = Slide(Make("AnchorageOptions2", ui));
 		anchorDevice.okButtonToggle = Button("AnchorageOK", ui, Call(anchorDevice, "ConfirmSelection"));
-		anchorDevice.selectButtonTween = Tween<TweenPosition>(anchorDevice.okButtonToggle.gameObject, 0.3f);
+		anchorDevice.selectButtonTween = Slide(anchorDevice.okButtonToggle.gameObject);
 		anchorDevice.selectButtonLabel = Label("AnchorageLabel", anchorDevice.okButtonToggle.transform);
 		anchorDevice.uiPanelTween = Tween<TweenAlpha>(anchorDevice.gameObject, 0.3f);
-		Button("CrossArmStrap", anchorDevice.anchorageOptionsTween_3.transform, Call(anchorDevice, "SelectCrossArm"));
-		Button("BeamClamp", anchorDevice.anchorageOptionsTween_3.transform, Call(anchorDevice, "SelectBeamClamp"));
+		// Each layout holds its own buttons; two-choice anchor points list the cross arm strap and the beam clamp.
+		foreach (TweenPosition layout in new[] { anchorDevice.anchorageOptionsTween_3, anchorDevice.anchorageOptionsTween_2 })
+		{
+			Button("CrossArmStrap", layout.transform, Call(anchorDevice, "SelectCrossArm"));
+			Button("BeamClamp", layout.transform, Call(anchorDevice, "SelectBeamClamp"));
+		}
 		Button("Lanyard", anchorDevice.anchorageOptionsTween_3.transform, Call(anchorDevice, "SelectLanyard"));
 
 		// Step 2: pick a connecting device; only the four with an inspection prefab are offered.
 		SelectConnectionDeviceController connection = Add<SelectConnectionDeviceController>("SelectConnectionDevice");
-		connection.buttonDisplayGrid = Add<UIGrid>("LanyardChoices", ui);
+		TweenAlpha lanyardPanel = Fade(Make("LanyardPanel", ui), 0f, 1f);
+		connection.buttonDisplayGrid = Add<UIGrid>("LanyardChoices", lanyardPanel.transform);
 		connection.buttonStorageGrid = Add<UIGrid>("LanyardStorage", ui);
 		connection.buttonStorageGrid.gameObject.SetActive(false);
 		GameObject retracting = Button("RetractingLanyard", connection.buttonStorageGrid.transform, Call(connection, "SelectRetractingLanyard5")).gameObject;
@@ -339,7 +361,7 @@ public static class FallProtectionScene
 		foreach (string building in buildings) Set(connection, building, prefabs[building]);
 		connection.buildingSpawnPoint = Make("BuildingSpawnPoint");
 		connection.heightText = Add<TextMesh>("HeightText");
-		connection.analyzeButtonTween = Tween<TweenPosition>(Button("ConnectionOK", ui, Call(connection, "Analyze")).gameObject, 0.3f);
+		connection.analyzeButtonTween = Slide(Button("ConnectionOK", lanyardPanel.transform, Call(connection, "Analyze")).gameObject);
 		connection.buttonLabel = Label("ConnectionLabel", connection.analyzeButtonTween.transform);
 
 		// Steps 3 and 4: inspect the harness, then the connecting device.
@@ -360,7 +382,6 @@ public static class FallProtectionScene
 		setupScene.steel17Object = Make("Steel17", setupScene.transform);
 		setupScene.pierObject = Make("Piers", setupScene.transform);
 		setupScene.game = game;
-		Button("DropOK", ui, Call(setupScene, "Ok_OnClick"));
 
 		Rigidbody anchorBody = Add<Rigidbody>("RopeConnectPoint", null, typeof(BoxCollider));
 		anchorBody.isKinematic = true;
@@ -389,13 +410,14 @@ public static class FallProtectionScene
 		dude.pushSounds = new[] { Clip("push", 0.5f), Clip("yell", 0.8f) };
 		DropDudeController drop = Add<DropDudeController>("Drop");
 		drop.dude = dude;
+		drop.okButtonTween = Slide(Button("DropOK", ui, Call(setupScene, "Ok_OnClick")).gameObject);
 
 		// The steps and their start events, as the inspector wires them; each runs the clock.
 		game.gameSteps = new List<GameStep>
 		{
 			Step("SelectAnchorPoint", new Vector3(0f, 5f, -10f), new Vector3(20f, 0f, 0f), Call(state, "Reset"), Call(anchorPoint, "SpawnNewScene"), Call(anchorPoint, "StartStep"), Call(basic, "StartGame")),
 			Step("SelectAnchorageDevice", new Vector3(2f, 3f, -4f), new Vector3(10f, 0f, 0f), Call(anchorDevice, "Reset"), Call(anchorDevice, "ShowOptions"), Call(basic, "StartGame")),
-			Step("SelectConnectionDevice", new Vector3(-2f, 3f, -4f), new Vector3(10f, 10f, 0f), Call(connection, "Reset"), Call(connection, "SetupScene"), Call(basic, "StartGame")),
+			Step("SelectConnectionDevice", new Vector3(-2f, 3f, -4f), new Vector3(10f, 10f, 0f), Call(connection, "Reset"), Call(connection, "SetupScene"), Call(lanyardPanel, "PlayForward"), Call(basic, "StartGame")),
 			Step("InspectHarness", new Vector3(0f, 1f, -3f), Vector3.zero, Call(harness, "GenerateIssues"), Call(basic, "StartGame")),
 			Step("InspectConnectionDevice", new Vector3(0f, 1f, -3f), Vector3.zero, Call(lanyard, "GenerateIssues"), Call(basic, "StartGame")),
 			Step("Drop", new Vector3(0f, 8f, -15f), new Vector3(25f, 0f, 0f), Call(setupScene, "ShowBuilding"), Call(drop, "StartStep"), Call(basic, "StartGame")),
@@ -405,6 +427,11 @@ public static class FallProtectionScene
 		game.gameSteps[5].transitionOutTexture = null;
 		game.possibleLifeLineInspection = Step("InspectLifeline", new Vector3(0f, 1f, -3f), Vector3.zero, Call(lifeline, "GenerateIssues"), Call(basic, "StartGame"));
 		game.lifelineIntroTrasitionPanel = Texture("Inspect the lifeline");
+		// Each step hides its own buttons when it ends.
+		game.gameSteps[2].stepEndEvents.Add(Call(lanyardPanel, "PlayReverse"));
+		game.gameSteps[5].stepEndEvents.Add(Call(drop.okButtonTween, "PlayReverse"));
+		foreach (var (step, inspect) in new[] { (game.possibleLifeLineInspection, lifeline), (game.gameSteps[3], harness), (game.gameSteps[4], lanyard) })
+			step.stepEndEvents.AddRange(new[] { Call(inspect.discardButtonTween, "PlayReverse"), Call(inspect.safeButtonToggle, "Disable") });
 
 		game.basicController = basic;
 		game.cameraController = cameraController;
@@ -433,10 +460,11 @@ public static class FallProtectionScene
 		game.bronzeBadgeSprite = Texture("Bronze badge");
 		game.fader = fader;
 
-		// Menu and in-game buttons.
-		Button("Start", ui, Call(game, "StartGame"), Call(basic, "StartTimerFillUp"));
-		game.expertModeButton = Button("Expert", ui, Call(game, "StartExpertGame"), Call(basic, "StartTimerFillUp"));
-		game.heroicModeButton = Button("Heroic", ui, Call(game, "StartHeroicGame"), Call(basic, "StartTimerFillUp"));
+		// Menu and in-game buttons; a mode's button hides the menu, and the pause panel holds Resume.
+		TweenAlpha menuPanel = Fade(Make("MenuPanel", ui), 1f, 0f);
+		Button("Start", menuPanel.transform, Call(game, "StartGame"), Call(basic, "StartTimerFillUp"), Call(menuPanel, "PlayForward"));
+		game.expertModeButton = Button("Expert", menuPanel.transform, Call(game, "StartExpertGame"), Call(basic, "StartTimerFillUp"), Call(menuPanel, "PlayForward"));
+		game.heroicModeButton = Button("Heroic", menuPanel.transform, Call(game, "StartHeroicGame"), Call(basic, "StartTimerFillUp"), Call(menuPanel, "PlayForward"));
 		ToggleEnabled mute = Button("Mute", ui);
 		ToggleEnabled unmute = Button("Unmute", ui);
 		foreach (ToggleEnabled button in new[] { mute, unmute })
@@ -447,9 +475,12 @@ public static class FallProtectionScene
 			muteButton.unmuteButtonToggle = unmute;
 			button.GetComponent<UIButton>().onClick.AddRange(new[] { Call(muteButton, "Mute_OnClick"), Call(button == mute ? mute : unmute, "Disable"), Call(button == mute ? unmute : mute, "Enable") });
 		}
-		Button("Pause", ui, Call(basic, "PauseButton_OnClick"));
-		Button("Resume", ui, Call(basic, "Unpause_OnClick"));
-		Set(endScreen, "restartButton", Button("Replay", endScreen.transform, Call(game, "ReplayButton_OnClick")));
+		TweenAlpha pausePanel = Fade(Make("PausePanel", ui), 0f, 1f);
+		Button("Pause", ui, Call(basic, "PauseButton_OnClick"), Call(pausePanel, "PlayForward"));
+		Button("Resume", pausePanel.transform, Call(basic, "Unpause_OnClick"), Call(pausePanel, "PlayReverse"));
+		ToggleEnabled replay = Button("Replay", endScreen.transform, Call(game, "ReplayButton_OnClick"));
+		replay.Disable(); // EndScreen.Show enables it
+		Set(endScreen, "restartButton", replay);
 		ShareController share = Add<ShareController>("Share", endScreen.transform, typeof(BoxCollider), typeof(UIButton));
 		share.GetComponent<UIButton>().onClick.Add(Call(share, "ShareButton_OnClick"));
 		share.successShareCaption = "I passed fall protection training!";

@@ -9,6 +9,7 @@ public class DropDudeController : MonoBehaviour
 	public DropDude dude;
 	public FallProtectionController game;
 	public bool workerIsSafe;
+	public UITweener okButtonTween;
 	private bool waitingForFall;
 
 	void Start()
@@ -18,6 +19,7 @@ public class DropDudeController : MonoBehaviour
 
 	public void StartStep()
 	{
+		okButtonTween.PlayReverse();
 		GameStateData.instance.GetFailureState();
 		workerIsSafe = GameStateData.instance.SetDropDudeStats(dude);
 		dude.Reset();
@@ -83,6 +85,10 @@ public class DropDudeController : MonoBehaviour
 		else if (FallProtectionController.currentStrikes >= 3)
 		{
 			game.Lose();
+		}
+		else
+		{
+			okButtonTween.PlayForward();
 		}
 	}
 }

@@ -10,7 +10,7 @@ public class FallStepTests
 		Play.Reset();
 		Play.Scene("Bridge_Concrete_2");
 		Play.Click("Start");
-		Play.Round("Concrete Anchor", "Lanyard", "RetractingLanyard");
+		Play.Round("Concrete Anchor", "CrossArmStrap", "RetractingLanyard");
 
 		Assert.Equal("He's Safe!", GameStateData.instance.failureStates[0].title);
 		Assert.Equal("He's Safe!", Play.Find<UILabel>("EndMainLabel").text);
@@ -21,6 +21,7 @@ public class FallStepTests
 		Assert.True(GameStateData.success);
 		Assert.Equal(1, PlayerPrefs.GetInt("EarnedBasicBadge"));
 		Assert.False(Play.Find<FallProtectionController>("FallProtectionController").shouldShowBronzeBadge);
+		Assert.False(UICamera.Click("DropOK"));
 	}
 
 	[Fact]
@@ -29,7 +30,7 @@ public class FallStepTests
 		Play.Reset();
 		Play.Scene("Bridge_Concrete_2");
 		Play.Click("Start");
-		Play.Round("Yellow Guardrail", "Lanyard", "RetractingLanyard", miss: "Harness");
+		Play.Round("Yellow Guardrail", "CrossArmStrap", "RetractingLanyard", miss: "Harness");
 
 		Assert.Equal(new[] { FailureReason.WeakAnchorPoint, FailureReason.DamagedHarness }, GameStateData.instance.failureStates.ConvertAll(f => f.reason));
 		DropDude dude = Play.Find<DropDude>("Worker");
@@ -127,12 +128,13 @@ public class FallStepTests
 		Assert.Equal("YOU WON!", Play.Find<UILabel>("EndMainLabel").text);
 		Assert.Equal("100", Play.Find<UILabel>("EndSafetyRatingLabel").text);
 		Assert.Equal(1, PlayerPrefs.GetInt("EarnedExpertBadge"));
+		Assert.False(UICamera.Click("DropOK"));
 	}
 
 	[Fact]
 	public void HeroicThreeUnsafeFallsStrikeOut()
 	{
-		ThreeRounds("Heroic", "EarnedExpertBadge", "Bridge_Concrete_2", "ScoreBar_Heroic_Strikes", "Yellow Guardrail", "Lanyard", "RetractingLanyard");
+		ThreeRounds("Heroic", "EarnedExpertBadge", "Bridge_Concrete_2", "ScoreBar_Heroic_Strikes", "Yellow Guardrail", "CrossArmStrap", "RetractingLanyard");
 
 		Assert.Equal("YOU STRUCK OUT!", Play.Find<UILabel>("EndMainLabel").text);
 		Assert.Equal("3", Play.Find<UILabel>("EndFallsLabel").text);

@@ -103,6 +103,8 @@ public class GameTests
 		PlayerPrefs.SetInt("EarnedBasicBadge", 1);
 		FallProtectionController game = Play.Scene();
 		game.EarnBasicBadge();
+		Play.Find<EndScreen>("EndScreen").Show();
+		Engine.Tick();
 
 		Play.Click("Replay");
 		Play.Wait(1f);
@@ -115,10 +117,39 @@ public class GameTests
 	}
 
 	[Fact]
+	public void OutOfTurnClicksReachNothing()
+	{
+		Play.Reset();
+		Play.Scene("Bridge_Concrete_2");
+		Assert.False(UICamera.Click("Replay"));
+		Assert.False(UICamera.Click("Resume"));
+		Play.Click("Start");
+		Play.Wait(0.5f);
+		Assert.False(UICamera.Click("Start"));
+		Assert.False(UICamera.Click("DropOK"));
+		Play.PickAnchorAndDevice("Concrete Anchor", "CrossArmStrap");
+		Assert.False(UICamera.Click("ConnectionOK"));
+		Assert.False(UICamera.Click("AnchorageOK"));
+
+		Play.Click("RetractingLanyard");
+		Play.Wait(0.5f);
+		Play.Click("ConnectionOK");
+		Play.Wait(4f);
+		Assert.False(UICamera.Click("HarnessDiscard"));
+		Assert.False(UICamera.Click("ShockAbsorbingLanyard"));
+		Assert.False(UICamera.Click("ConnectionOK"));
+		Play.Inspect("Harness", false);
+		Assert.False(UICamera.Click(Play.Find<HarnessInspectController>("InspectHarness").activeIssues[0].name));
+		Assert.False(UICamera.Click("HarnessSafe"));
+	}
+
+	[Fact]
 	public void MenuShowsReturnTitleCardThenLoadsTheLevel()
 	{
 		Play.Reset();
 		FallProtectionController game = Play.Scene();
+		Play.Find<EndScreen>("EndScreen").Show();
+		Engine.Tick();
 		Play.Click("Menu");
 
 		Assert.Equal("Main Menu", Play.Find<UITexture>("TitleCardTexture").mainTexture.name);

@@ -88,10 +88,12 @@ static class Play
 	{
 		Wait(2f);
 		Click(anchor);
+		Wait(0.5f);
 		Click("AnchorPointOK");
 		Wait(3f);
 		if (Find<FallProtectionController>("FallProtectionController").currentStepObj.stepName == "InspectLifeline") Inspect("Lifeline", miss != "Lifeline");
 		Click(anchorage);
+		Wait(0.5f);
 		Click("AnchorageOK");
 		Wait(3f);
 	}
@@ -103,7 +105,9 @@ static class Play
 	public static void Round(string anchor, string anchorage, string connector, string miss = null)
 	{
 		PickAnchorAndDevice(anchor, anchorage, miss);
+		Assert.False(UICamera.Click("DropOK"));
 		Click(System.Array.Find(connector.Split('|'), c => GameObject.Find(c) != null));
+		Wait(0.5f);
 		Click("ConnectionOK");
 		Wait(3f);
 		Inspect("Harness", miss != "Harness");

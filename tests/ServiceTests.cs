@@ -12,6 +12,8 @@ public class ServiceTests
 	{
 		Play.Reset();
 		Play.Scene();
+		Play.Find<EndScreen>("EndScreen").Show();
+		Engine.Tick();
 		GameStateData.success = true;
 		GameStateData.totalScore = 600;
 		Assert.Contains("[share] I passed fall protection training!: I scored 600 points keeping a bridge worker safe.", Play.Printed(() => Play.Click("Share")));

@@ -21,6 +21,7 @@ public class StepTests
 		Assert.False(Play.Find<UIButton>("AnchorPointOK").isEnabled);
 		Play.Click("Elevated Lifeline");
 		Assert.Equal("Select Elevated Lifeline?", Play.Find<UILabel>("AnchorPointLabel").text);
+		Play.Wait(0.5f);
 		Play.Click("AnchorPointOK");
 
 		Assert.Equal(100, Basic.totalScore);
@@ -40,11 +41,13 @@ public class StepTests
 		Play.Click("Start");
 		Play.Wait(2f);
 		Play.Click("I-Beam");
+		Play.Wait(0.5f);
 		Play.Click("AnchorPointOK");
 		Play.Wait(3f);
 		Assert.Equal(1f, Play.Find<TweenPosition>("AnchorageOptions3").tweenFactor);
 		Play.Click("BeamClamp");
 		Assert.Equal("Select Beam Clamp?", Play.Find<UILabel>("AnchorageLabel").text);
+		Play.Wait(0.5f);
 		Play.Click("AnchorageOK");
 
 		Assert.Equal(200, Basic.totalScore);
@@ -57,12 +60,13 @@ public class StepTests
 		Play.Reset();
 		Play.Scene("Bridge_Concrete_2");
 		Play.Click("Start");
-		Play.PickAnchorAndDevice("Yellow Guardrail", "Lanyard");
+		Play.PickAnchorAndDevice("Yellow Guardrail", "CrossArmStrap");
 
 		Assert.Equal(21f, GameStateData.instance.fallHeight);
 		Assert.Equal("_concrete_18ft_Guardrail(Clone)", Play.Find<Transform>("BuildingSpawnPoint").GetChild(0).name);
 		Assert.Equal(2, Play.Find<Transform>("LanyardChoices").childCount);
 		Play.Click("RetractingLanyard");
+		Play.Wait(0.5f);
 		Play.Click("ConnectionOK");
 		Assert.Equal(5f, GameStateData.instance.lineLength);
 		Assert.Equal(ConnectorDevice.SelfRetractingLanyard5, GameStateData.instance.selectedConnectorDevice);
@@ -129,8 +133,9 @@ public class StepTests
 		Play.Reset();
 		Play.Scene("Bridge_Concrete_2");
 		Play.Click("Start");
-		Play.PickAnchorAndDevice("Concrete Anchor", "Lanyard");
+		Play.PickAnchorAndDevice("Concrete Anchor", "CrossArmStrap");
 		Play.Click("RetractingLanyard");
+		Play.Wait(0.5f);
 		Play.Click("ConnectionOK");
 		Play.Wait(4f);
 		HarnessInspectController harness = Play.Find<HarnessInspectController>("InspectHarness");
@@ -160,7 +165,7 @@ public class StepTests
 		Play.Reset();
 		Play.Scene("Bridge_Concrete_2");
 		Play.Click("Start");
-		Play.Round("Concrete Anchor", "Lanyard", "RetractingLanyard", miss: "Device");
+		Play.Round("Concrete Anchor", "CrossArmStrap", "RetractingLanyard", miss: "Device");
 
 		Assert.True(GameStateData.instance.connectorIsDamaged);
 		Assert.Equal("Damage to the self-retracting lanyard wasn't called out during inspection, and the lanyard failed.", GameStateData.instance.failureStates[0].explanatoryText);

@@ -1,6 +1,6 @@
 // Stand-in for the NGUI interface kit: widgets, buttons, tweens, event delegates and the pointer
-// (UICamera) that delivers clicks, hovers and drags to a named object. Labels, textures, sliders and
-// grids print what they show.
+// (UICamera) that delivers clicks, hovers and drags to a named object the player can see. Labels,
+// textures, sliders and grids print what they show.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -181,18 +181,39 @@ public class MouseOrTouch
 
 /// <summary>
 /// The pointer. Touches come from swipes over the 3D scene, so none is over the UI. A click, hover
-/// or drag reaches a named active object whose collider is enabled.
+/// or drag reaches a named object the player can see, the first such when several share the name.
 /// </summary>
 public class UICamera : MonoBehaviour
 {
+	/// <summary>The screen in pixels; positions are around its centre.</summary>
+	static readonly Vector2 screenSize = new Vector2(1280f, 720f);
+
 	public static MouseOrTouch GetTouch(int id, bool createIfMissing = false) { return new MouseOrTouch(); }
+
+	/// <summary>
+	/// Active, collider enabled, on the screen, and no widget or alpha tween on it or a parent at
+	/// alpha 0.001 or less (an alpha tween on a widget-less object is its panel's).
+	/// </summary>
+	static bool Reachable(Collider col)
+	{
+		Vector3 p = col.transform.position;
+		if (!col.enabled || Mathf.Abs(p.x) > screenSize.x / 2f || Mathf.Abs(p.y) > screenSize.y / 2f) return false;
+		for (Transform t = col.transform; t != null; t = t.parent)
+		{
+			UIWidget widget = t.GetComponent<UIWidget>();
+			TweenAlpha fade = t.GetComponent<TweenAlpha>();
+			if (widget != null && widget.alpha <= 0.001f || fade != null && fade.value <= 0.001f) return false;
+		}
+		return true;
+	}
+
+	static IEnumerable<Collider> Reachable() { return Engine.Live<Collider>().Where(Reachable); }
 
 	static bool Deliver(string objectName, string message, object arg)
 	{
-		GameObject go = GameObject.Find(objectName);
-		Collider col = go == null ? null : go.GetComponent<Collider>();
-		if (col == null || !col.enabled) return false;
-		go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+		Collider col = Reachable().FirstOrDefault(c => c.name == objectName);
+		if (col == null) return false;
+		col.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
 
@@ -200,10 +221,10 @@ public class UICamera : MonoBehaviour
 	public static bool Hover(string objectName, bool isOver) { return Deliver(objectName, "OnHover", isOver); }
 	public static bool DragOver(string objectName) { return Deliver(objectName, "OnDragOver", null); }
 
-	/// <summary>The names a click can reach: active objects whose collider is enabled.</summary>
+	/// <summary>The names a click can reach.</summary>
 	public static List<string> Clickable()
 	{
-		return Engine.Live<Collider>().Where(c => c.enabled).Select(c => c.name).Distinct().ToList();
+		return Reachable().Select(c => c.name).Distinct().ToList();
 	}
 }
 
