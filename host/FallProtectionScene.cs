@@ -221,9 +221,7 @@ public static class FallProtectionScene
 		FillPlaylist(Add<MusicCoordinator>("MusicCoordinator"));
 
 		StopSplash splash = Add<StopSplash>("Splash", null, typeof(UISprite)); // at the root, as DontDestroyOnLoad keeps it
-		splash.splashTween = Tween<TweenAlpha>(splash.gameObject, 1f);
-		splash.splashTween.from = 1f;
-		splash.splashTween.to = 0f;
+		splash.splashTween = Fade(splash.gameObject, 1f, 0f, 1f);
 
 		FaderPanel fader = Add<FaderPanel>("Fader", ui);
 		fader.tweenAlpha = Tween<TweenAlpha>(fader.gameObject, 0.5f);
@@ -235,9 +233,7 @@ public static class FallProtectionScene
 		Tween<TweenAlpha>(background.gameObject, 0.5f).from = 0f;
 		SwapTexture swap = background.gameObject.AddComponent<SwapTexture>();
 		swap.secondaryTexture = Add<UITexture>("SecondaryBackground", ui);
-		swap.secondaryTexture.alpha = 0f;
-		swap.secondaryTween = Tween<TweenAlpha>(swap.secondaryTexture.gameObject, 0.5f);
-		swap.secondaryTween.from = 0f;
+		swap.secondaryTween = Fade(swap.secondaryTexture.gameObject, 0f, 1f, 0.5f);
 		swap.swapTime = 0.5f;
 
 		TransitionPanel titleCard = Add<TransitionPanel>("TitleCard", ui);
