@@ -144,7 +144,7 @@ public class GameStateData : MonoBehaviour
 
         // Only the connectors listed below add a message here. Any other device, None included,
         // gets no entry even though the height check failed.
-        if (fallHeight < fallDistance)
+        if (fallHeight < fallDistance - safetyFactor)
         {
             if (selectedConnectorDevice == ConnectorDevice.PelicanHook)
             {
@@ -180,7 +180,7 @@ public class GameStateData : MonoBehaviour
             // This flag is set here but is not read anywhere in the code shown.
             outerSafetyFactorCheck = true;
         }
-        else if (fallHeight <= fallDistance - safetyFactor)
+        else if (fallHeight < fallDistance)
         {
             failureStates.Add(new FailureState(FailureReason.WithinSafetyBuffer, "Close Call",
                     "That was a close call. The worker fell within inches of the ground. This is why it's important to add the 3-foot safety buffer to your calculations.",

@@ -84,10 +84,15 @@ public class FallStepTests
 		GameStateData state = GameStateData.instance;
 
 		state.Reset();
-		state.fallHeight = 12.5f;
+		state.fallHeight = 10.5f;
 		state.lineLength = 5f;
 		state.selectedConnectorDevice = ConnectorDevice.SelfRetractingLanyard5;
 		Assert.Equal("Connector Too Long", state.GetFailureState().title);
+		state.Reset();
+		state.fallHeight = 12.5f;
+		state.lineLength = 5f;
+		state.selectedConnectorDevice = ConnectorDevice.SelfRetractingLanyard5;
+		Assert.Equal("Close Call", state.GetFailureState().title);
 
 		state.Reset();
 		state.fallHeight = 12.5f;
