@@ -146,14 +146,12 @@ public class HarnessInspectController : MonoBehaviour {
         }
 
         //IMPORTANT - Sometimes the first issue activated will have exclusivity with a later issue => if the first has exclusivity, all other issues will be without it, since the exclusive issue "turns them off"
-        activeIssues.Add(possibleIssues[0]);
-
         List<HarnessIssue> usedExclusiveIssues = new List<HarnessIssue>();
         // numOfIssuesToMake must not be larger than possibleIssues.Count, or possibleIssues[i] is
         // out of range.
         for (int i = 0; i < numOfIssuesToMake;  i++)
         {
-            if (usedExclusiveIssues.Contains(activeIssues[i].GetComponent<HarnessIssue>()) == false)
+            if (usedExclusiveIssues.Contains(possibleIssues[i].GetComponent<HarnessIssue>()) == false)
             {
                 activeIssues.Add(possibleIssues[i]);
                 if (possibleIssues[i].GetComponent<HarnessIssue>().exclusiveIssue != null)
@@ -488,10 +486,11 @@ public class HarnessInspectController : MonoBehaviour {
 
             // Increment our stopwatch
             currentLerpTime += Time.deltaTime;
-            // The position is applied before the time is advanced, so the last frame can land just
-            // short of endPos.
+            // The position is applied before the time is advanced, so it is set to endPos once the
+            // time is up.
             if (currentLerpTime > lerpTime)
             {
+                draggableObject.localPosition = new Vector3(0, 0, endPos);
                 currentLerpTime = lerpTime;
                 lerping = false;
                 currentLerpTime = 0f;

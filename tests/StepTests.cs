@@ -128,7 +128,7 @@ public class StepTests
 	}
 
 	[Fact]
-	public void HarnessInspectionRollsIssuesSwapsSlidesAndMarksMissedDamage()
+	public void HarnessInspectionRollsIssuesSwapsForACleanOneAndSlides()
 	{
 		Play.Reset();
 		Play.Scene("Bridge_Concrete_2");
@@ -140,6 +140,13 @@ public class StepTests
 		Play.Wait(4f);
 		HarnessInspectController harness = Play.Find<HarnessInspectController>("InspectHarness");
 		Assert.InRange(ActiveIssues(harness), 1, 2);
+		// Issues that exclude each other in pairs: a roll of all four makes one of each pair.
+		for (int i = 0; i < 4; i++) harness.possibleIssues[i].GetComponent<HarnessIssue>().exclusiveIssue = harness.possibleIssues[i ^ 1].GetComponent<HarnessIssue>();
+		harness.minIssues = harness.maxIssues = 4;
+		harness.GenerateIssues();
+		Assert.Equal(2, ActiveIssues(harness));
+		harness.minIssues = 1;
+		Play.Wait(1f);
 
 		GameObject issue = harness.activeIssues[0];
 		Play.Click(issue.name);
@@ -147,7 +154,7 @@ public class StepTests
 		Assert.False(Play.Find<UIButton>("HarnessSafe").isEnabled);
 		Play.Click("HarnessDiscard");
 		Play.Wait(4f);
-		Assert.Equal(1, ActiveIssues(harness));
+		Assert.Equal(0, ActiveIssues(harness));
 
 		Input.AddTouch(new Touch { deltaPosition = new Vector2(0f, 10f) });
 		Engine.Tick();
@@ -155,8 +162,8 @@ public class StepTests
 
 		int score = Basic.totalScore;
 		Play.Click("HarnessSafe");
-		Assert.True(GameStateData.instance.harnessIsDamaged);
-		Assert.Equal(score, Basic.totalScore);
+		Assert.False(GameStateData.instance.harnessIsDamaged);
+		Assert.Equal(score + 100, Basic.totalScore);
 	}
 
 	[Fact]
