@@ -50,11 +50,11 @@ public class HarnessIssue : MonoBehaviour
 
     void OnClick ()
     {
-        if (CheckButtonObjectTweening())
+        if (CheckButtonObjectTweening() || onClick == null)
             return;
 
-        // onClick is null after Reset until the controller activates the issue, so clicking an
-        // inactive issue throws.
+        // onClick is null after Reset until the controller activates the issue, so such a click
+        // is ignored above.
         onClick(this.gameObject);
         selected = true;
         SetHightlight(true);
@@ -91,6 +91,7 @@ public class HarnessIssue : MonoBehaviour
         SetHightlight(false);
         collider.enabled = true;
         onClick = null;
+        selected = false;
     }
 
     protected void GetTweens()
