@@ -25,7 +25,7 @@ public class Localizer {
 	}
 	public static Dictionary<string, string> Strings {
 		get {
-			// Unlike the other static members, this does not create the instance first.
+			InitializeInstance();
 			return instance.currentStrings;
 		}
 	}
@@ -111,7 +111,7 @@ public class Localizer {
 				// Embedded tables load after Resources, so their keys override; only documents
 				// rooted at <strings> are used.
 				if (manName.EndsWith(".xml")) {
-					StreamReader reader = new StreamReader(assembly.GetManifestResourceStream(manName));
+					using StreamReader reader = new StreamReader(assembly.GetManifestResourceStream(manName));
 					XmlDocument doc = new XmlDocument();
 					doc.XmlResolver = null;
 					doc.Load(reader);
@@ -128,6 +128,7 @@ public class Localizer {
 		strings[lang][key] = value;
 	}
 	public static void RegisterString(string lang, string key, string value) {
+		InitializeInstance();
 		instance.Register(lang, key, value);
 	}
 	private static void InitializeInstance() {

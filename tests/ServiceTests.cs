@@ -186,6 +186,13 @@ public class ServiceTests
 	[Fact]
 	public void LocalizerFillsTokensForTheLanguageAndSpec()
 	{
+		FieldInfo instance = typeof(Localizer).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
+		instance.SetValue(null, null);
+		Assert.Equal("worker", Localizer.Strings["name"]);
+		instance.SetValue(null, null);
+		Localizer.RegisterString("en", "crew", "crew");
+		Assert.True(Localizer.HasString("crew"));
+
 		Localizer.Specialize("units", "metric");
 		Localizer.SelectLanguage("en");
 		Assert.Equal("5.5 m", Localizer.Strings["height"]);
