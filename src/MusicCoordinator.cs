@@ -233,7 +233,9 @@ public class MusicCoordinator : MonoBehaviour
 	{
 		CheckInstance();
 		
-		// s may be null when a playlist has no songs, and the shown code does not check for it.
+		// s is null when a playlist has no songs; then nothing is set up.
+		if(s == null)
+			return;
 		instance.source.clip = s.Clip;
 		
 		//stop the running fade, so its last step does not land on this song's volume
@@ -264,9 +266,13 @@ public class MusicCoordinator : MonoBehaviour
 		CheckInstance();
 		
 		// Dividing by masterVolume turns the current volume back into an unscaled value, since
-		// fadeVolume scales it again. A masterVolume of 0 would divide by zero, which the other
-		// overloads guard against.
-		FadeVolume(instance.GetComponent<AudioSource>().volume / instance.masterVolume, to, instance.defaultFadeInDuration);
+		// fadeVolume scales it again. A masterVolume of 0 is not divided by, as in the other
+		// overloads.
+		if (instance.masterVolume == 0) {
+			instance.GetComponent<AudioSource>().volume = 0;
+		} else {
+			FadeVolume(instance.GetComponent<AudioSource>().volume / instance.masterVolume, to, instance.defaultFadeInDuration);
+		}
 	}
 	
 	public static void FadeIn(float from, float to)
@@ -371,13 +377,14 @@ public class MusicCoordinator : MonoBehaviour
 		//Fade out our song if we need it
 		if (s.FadeOut) 
 		{
-			// Uses elapsed real time, not the source's play position, so pausing does not delay
-			// the switch.
+			// Uses elapsed real time, not the source's play position; it counts only while the
+			// music plays, so a pause or stop holds the switch back.
 			float timeToWait = s.Clip.length - s.FadeOutDuration; 
 			//wait until we're ready to fade out
 			while (timeElapsed < timeToWait) 
 			{
-				timeElapsed += RealTime.deltaTime;
+				if (instance.isPlaying && !instance.isPaused)
+					timeElapsed += RealTime.deltaTime;
 				yield return null;
 			}
 			if (instance.masterVolume == 0) {
@@ -390,7 +397,8 @@ public class MusicCoordinator : MonoBehaviour
 		//wait until the song is finished before switching to the next
 		while (timeElapsed < s.Clip.length) 
 		{
-			timeElapsed += RealTime.deltaTime;
+			if (instance.isPlaying && !instance.isPaused)
+				timeElapsed += RealTime.deltaTime;
 			yield return null;
 		}
 			
@@ -461,6 +469,10 @@ public class MusicCoordinator : MonoBehaviour
 			if(songs == null || songs.Count == 0)
 				return null;
 				
+			// A playlist that has played all its songs starts over.
+			if(!canPlayMore)
+				songsPlayed = 0;
+			
 			// A songsPlayed of 0 means the first call: the list is shuffled once if needed and
 			// starts at index 0.
 			if(songsPlayed == 0) //we haven't finished setup, do it now
@@ -486,8 +498,9 @@ public class MusicCoordinator : MonoBehaviour
 
 			songsPlayed ++;
 			
-			// songsPlayed is only 1 here when NextSong comes before CurrentSong.
-			if(!playInOrder && songsPlayed == 1) // we're looping, re-randomize
+			// Shuffled again when NextSong comes before CurrentSong, or when it wraps past the last
+			// song.
+			if(!playInOrder && (songsPlayed == 1 || currentSong == songs.Count - 1)) // we're looping, re-randomize
 			{
 				randomizeList();
 			}

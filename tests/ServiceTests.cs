@@ -126,6 +126,8 @@ public class ServiceTests
 
 		MusicCoordinator.Pause();
 		Assert.False(Music.isPlaying);
+		Play.Wait(90.1f);
+		Assert.False(Music.isPlaying);
 		MusicCoordinator.Play();
 		Assert.True(Music.isPlaying);
 		MusicCoordinator.Mute();
@@ -135,6 +137,9 @@ public class ServiceTests
 		Assert.InRange(Music.volume, 0.1f, 0.9f);
 		Play.Wait(0.6f);
 		Assert.Equal(0f, Music.volume);
+		MusicCoordinator.Stop();
+		Play.Wait(90.1f);
+		Assert.False(Music.isPlaying);
 	}
 
 	/// <summary>A playlist as the inspector fills it; songs are ten seconds long.</summary>
@@ -166,11 +171,13 @@ public class ServiceTests
 		object one = ((IList)level.GetType().GetField("songs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(level))[0];
 		one.GetType().GetField("fadeOut", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(one, true);
 		playlists.Add(level);
+		playlists.Add(Playlist("empty", true));
 		Engine.Tick();
 		Assert.Equal("One", Music.clip.name);
 
 		MusicCoordinator.SetupSpecificPlaylist("menu", true);
 		MusicCoordinator.SetupSpecificPlaylist("unknown", true);
+		MusicCoordinator.SetupSpecificPlaylist("empty", true);
 		Assert.Equal("Menu Theme", Music.clip.name);
 		Assert.True(MusicCoordinator.IsPlayingSpecificPlaylist);
 
@@ -179,7 +186,7 @@ public class ServiceTests
 		Assert.Equal("Two", Music.clip.name);
 		Assert.Equal(1f, Music.volume);
 		Play.Wait(10.1f);
-		Assert.Equal("Two", Music.clip.name);
+		Assert.Equal("One", Music.clip.name);
 		Assert.False(MusicCoordinator.IsPlayingSpecificPlaylist);
 	}
 
