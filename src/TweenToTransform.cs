@@ -53,8 +53,11 @@ public Transform to;
 			}
 			mTrans.rotation = Quaternion.Slerp(from.rotation, to.rotation, factor);
 			if (isFinished) {
-				// The temporary start object is removed at the end.
-				Destroy(from.gameObject);
+				// The temporary start object is removed once the tween is back at its start, so a
+				// reverse play after a forward one still knows where to return.
+				if (factor == 0f) {
+					Destroy(from.gameObject);
+				}
 				if (parentWhenFinished) {
 					// Parenting at the end makes the object follow to afterwards.
 					mTrans.parent = to;
@@ -62,8 +65,8 @@ public Transform to;
 			}
 		}
 	}
-	void OnDisable() {
-		//animtion finished early
+	void OnDestroy() {
+		//a paused tween keeps its start object until it is destroyed
 		if (from != null) {
 			Destroy(from.gameObject);
 		}
@@ -75,6 +78,9 @@ public Transform to;
 	static public TweenToTransform Begin (GameObject go, float duration, Transform to)
 	{
 		TweenToTransform comp = UITweener.Begin<TweenToTransform>(go, duration);
+		if (comp.from != null) {
+			Destroy(comp.from.gameObject);
+		}
 comp.from = null;
 	comp.to = to;
 

@@ -37,8 +37,11 @@ public class TweenToTransformPosition : UITweener
 			}
 			mTrans.position = from.position * (1f - factor) + to.position * factor;
 			if (isFinished) {
-				// The temporary start object is removed at the end.
-				Destroy(from.gameObject);
+				// The temporary start object is removed once the tween is back at its start, so a
+				// reverse play after a forward one still knows where to return.
+				if (factor == 0f) {
+					Destroy(from.gameObject);
+				}
 				if (parentWhenFinished) {
 					// Parenting at the end makes the object follow to afterwards.
 					mTrans.parent = to;
@@ -46,8 +49,8 @@ public class TweenToTransformPosition : UITweener
 			}
 		}
 	}
-	void OnDisable() {
-		//animtion finished early
+	void OnDestroy() {
+		//a paused tween keeps its start object until it is destroyed
 		if (from != null) {
 			Destroy(from.gameObject);
 		}
@@ -58,6 +61,9 @@ public class TweenToTransformPosition : UITweener
 	
 	static public TweenToTransformPosition Begin (GameObject go, float duration, Transform to){
 		TweenToTransformPosition comp = UITweener.Begin<TweenToTransformPosition>(go, duration);
+		if (comp.from != null) {
+			Destroy(comp.from.gameObject);
+		}
 		comp.from = null;
 		comp.to = to;
 		

@@ -40,6 +40,11 @@ public class HelperTests
 		Assert.Same(target, card.transform.parent);
 		Assert.Equal(target.position, pin.transform.position);
 		Assert.Equal(Vector3.one, pin.transform.localScale);
+		card.GetComponent<TweenToTransform>().PlayReverse();
+		pin.GetComponent<TweenToTransformPosition>().PlayReverse();
+		Play.Wait(1.1f);
+		Assert.Equal(Vector3.zero, card.transform.position);
+		Assert.Equal(Vector3.zero, pin.transform.position);
 		Assert.Null(GameObject.Find("from"));
 	}
 

@@ -222,6 +222,7 @@ namespace UnityEngine
 		internal void RemoveComponent(Component c)
 		{
 			if (c is Behaviour b && activeInHierarchy) b.OnDeactivate();
+			if (c.awoken) Engine.Call(c, "OnDestroy");
 			c.destroyed = true;
 			components.Remove(c);
 		}
@@ -232,6 +233,7 @@ namespace UnityEngine
 			if (activeInHierarchy)
 				foreach (var b in GetComponentsInChildren<Behaviour>()) b.OnDeactivate();
 			foreach (var child in ownTransform.children.ToArray()) child.gameObject.DestroyNow();
+			foreach (var c in components.ToArray()) if (c.awoken) Engine.Call(c, "OnDestroy");
 			foreach (var c in components) c.destroyed = true;
 			destroyed = true;
 			if (ownTransform.parent != null) ownTransform.parent.children.Remove(ownTransform);
