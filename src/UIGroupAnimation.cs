@@ -69,4 +69,12 @@ public class UIGroupAnimation : MonoBehaviour {
         hideCoroutineActive = false;
         shown = false;
     }
+
+    /// <summary>
+    /// Going inactive stops a running show or hide, so its flag is cleared here.
+    /// </summary>
+    void OnDisable() {
+        showCoroutineActive = false;
+        hideCoroutineActive = false;
+    }
 }

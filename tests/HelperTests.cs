@@ -86,6 +86,14 @@ public class HelperTests
 		panel.Toggle();
 		Play.Wait(1.1f);
 		Assert.Equal(0f, fadeIn.tweenFactor);
+		panel.Toggle();
+		panel.gameObject.SetActive(false);
+		panel.gameObject.SetActive(true);
+		panel.Toggle();
+		Play.Wait(1.1f);
+		panel.Toggle();
+		Play.Wait(1.1f);
+		Assert.Equal(0f, fadeIn.tweenFactor);
 	}
 
 	[Fact]
