@@ -157,7 +157,7 @@ public class SelectAnchorPointController : MonoBehaviour
 
 	public void DragCamera()
 	{
-		if (Input.touchCount > 0 && !UICamera.GetTouch(0, false).isOverUI)
+		if (this.canDrag && Input.touchCount > 0 && !UICamera.GetTouch(0, false).isOverUI)
 		{
 			// The factor is clamped to 0..1. Multiplying by Time.timeScale stops tilting while the
 			// game is paused at time scale 0.
