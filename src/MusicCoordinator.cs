@@ -266,8 +266,8 @@ public class MusicCoordinator : MonoBehaviour
 		CheckInstance();
 		
 		// Dividing by masterVolume turns the current volume back into an unscaled value, since
-		// fadeVolume scales it again. A masterVolume of 0 is not divided by, as in the other
-		// overloads.
+		// fadeVolume scales it again. With masterVolume at 0 the volume is set to 0 instead of
+		// dividing by zero, as in the other overloads.
 		if (instance.masterVolume == 0) {
 			instance.GetComponent<AudioSource>().volume = 0;
 		} else {
