@@ -5,10 +5,6 @@ using UnityEngine;
 
 public class BasicController : MonoBehaviour
 {
-	public BasicController()
-	{
-	}
-
 	private void Start()
 	{
 		this.totalScore = 0;
@@ -77,7 +73,6 @@ public class BasicController : MonoBehaviour
 		}
 		// Runs even if no tweens are set, so the countdown never stalls.
 		EventDelegate.Execute(this.countdownEndEvents);
-		yield break;
 	}
 
 	private void Update()
@@ -238,7 +233,6 @@ public class BasicController : MonoBehaviour
 				EventDelegate.Execute(this.countdownEndEvents);
 			}
 		}
-		yield break;
 	}
 
 	public UILabel countdown;

@@ -7,10 +7,6 @@ using UnityEngine;
 [RequireComponent(typeof(ToggleEnabled))]
 public class ButtonEnabledDelay : MonoBehaviour
 {
-	public ButtonEnabledDelay()
-	{
-	}
-
 	private void Start()
 	{
 		this.toggleEnabled = base.GetComponent<ToggleEnabled>();
@@ -33,7 +29,6 @@ public class ButtonEnabledDelay : MonoBehaviour
 		yield return new WaitForSeconds(this.clickDelay);
 		this.toggleEnabled.Enable();
 		yield return null;
-		yield break;
 	}
 
 	public void ExecuteDelay()

@@ -8,10 +8,6 @@ using UnityEngine;
 /// </summary>
 public class SelectAnchorPointController : MonoBehaviour
 {
-	public SelectAnchorPointController()
-	{
-	}
-
 	private void Start()
 	{
 		// Shuffled once here, and again each time the pool runs dry, so scenes come in random

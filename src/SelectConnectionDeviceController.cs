@@ -8,10 +8,6 @@ using UnityEngine;
 /// </summary>
 public class SelectConnectionDeviceController : MonoBehaviour
 {
-	public SelectConnectionDeviceController()
-	{
-	}
-
 	private void Start()
 	{
 		this.game = GameObject.Find("FallProtectionController").GetComponent<FallProtectionController>();

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class SendCollisionMessage : MonoBehaviour
 {
-	public SendCollisionMessage()
-	{
-	}
-
 	private void OnCollisionEnter(Collision col)
 	{
 		// Shifts 1 by the layer number to test whether the other collider's layer is in the mask.

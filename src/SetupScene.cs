@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class SetupScene : MonoBehaviour
 {
-	public SetupScene()
-	{
-	}
-
 	/// <summary>
 	/// Every building starts hidden; ShowBuilding turns on just one.
 	/// </summary>

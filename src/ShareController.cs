@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ShareController : MonoBehaviour
 {
-	public ShareController()
-	{
-	}
-
 	public void ShareButton_OnClick()
 	{
 		if (GameStateData.success)
