@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,7 +27,7 @@ public class BasicController : MonoBehaviour
 			// Splits the time, for example 90 seconds into 1 minute and 30 seconds, and picks
 			// singular or plural words.
 			int minutes = Mathf.FloorToInt(this.totalGameTime / 60f);
-			int seconds = Mathf.FloorToInt(this.totalGameTime - (float)(minutes * 60));
+			int seconds = Mathf.FloorToInt(this.totalGameTime - minutes * 60);
 			if (minutes > 0)
 			{
 				if (seconds == 0)
@@ -87,7 +86,7 @@ public class BasicController : MonoBehaviour
 			}
 		}
 		// Divides as floats. With zero choices this gives NaN or infinity instead of throwing.
-		this.safetyFactor = (float)this.correctChoicesMade / (float)this.totalNumberOfCoices;
+		this.safetyFactor = (float)this.correctChoicesMade / this.totalNumberOfCoices;
 	}
 
 	public void AddPoints(int points)
@@ -135,7 +134,7 @@ public class BasicController : MonoBehaviour
 			mainText = "Try again!";
 			GameStateData.success = false;
 		}
-		this.safetyFactor = (float)this.correctChoicesMade / (float)this.totalNumberOfCoices;
+		this.safetyFactor = (float)this.correctChoicesMade / this.totalNumberOfCoices;
 		// The ratio becomes a whole percentage: 7 of 9 correct gives 78.
 		int safetyFactorPercentage = Mathf.RoundToInt(this.safetyFactor * 100f);
 		this.endScreen.SetStars(starNumber);
@@ -143,7 +142,7 @@ public class BasicController : MonoBehaviour
 		this.endScreen.SetScoreString(this.totalScore.ToString());
 		this.endScreen.SetSafetyFactor(safetyFactorPercentage.ToString());
 		this.showedEndScreen = true;
-		Task.DeferredCall(0f, new Action(this.endScreen.Show));
+		Task.DeferredCall(0f, this.endScreen.Show);
 		// Saved after the show is queued but before it runs, so the share button reads the new
 		// score.
 		GameStateData.totalScore = this.totalScore;

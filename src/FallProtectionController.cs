@@ -86,8 +86,8 @@ public class FallProtectionController : MonoBehaviour
 		{
 			int mute = PlayerPrefs.GetInt("Muted");
 			// The stored value is used directly as volume, so 0 means muted and 1 full volume.
-			AudioListener.volume = (float)mute;
-			DataSaver.muted = (mute == 0) ? true : false;
+			AudioListener.volume = mute;
+			DataSaver.muted = mute == 0;
 			Debug.Log("{Controller} Muted: " + DataSaver.muted);
 		}
         currentStep = startingStep;

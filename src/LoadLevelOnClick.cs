@@ -25,7 +25,7 @@ public class LoadLevelOnClick : MonoBehaviour
                 EventDelegate.Execute(preLoadEvents);
                 // The delay applies only when pre-load events exist; otherwise the scene loads in
                 // the same click.
-                Task.DeferredCall(loadDelay, new System.Action(LoadLevel));
+                Task.DeferredCall(loadDelay, LoadLevel);
             }
             else
             {

@@ -15,7 +15,7 @@ public class MainMenu : MonoBehaviour {
 			AudioListener.volume = x;
 			
 			// Stored 0 means muted, the reverse of the bool it sets.
-			DataSaver.muted = x == 0 ? true : false;
+			DataSaver.muted = x == 0;
 		}
 		
 	}

@@ -84,7 +84,7 @@ public class SelectAnchorPointController : MonoBehaviour
 		this.possiblePoints = this.currentAnchorPointPrefab.transform.GetComponentsInChildren<AnchorPoint>();
 		for (int i = 0; i < this.possiblePoints.Length; i++)
 		{
-			this.possiblePoints[i].onClick = new ClickDelegate(this.SelectPoint);
+			this.possiblePoints[i].onClick = this.SelectPoint;
 		}
 		// Instantiate adds "(Clone)" to the name. Renaming a prefab asset leaves bridgeType at its
 		// previous value.

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -222,7 +221,7 @@ public class SelectConnectionDeviceController : MonoBehaviour
 			this.game.AddBadPoints();
 		}
 		// The end of the step is deferred, so it runs after the scoring calls.
-		Task.DeferredCall(0f, new Action(this.game.EndCurrentStep));
+		Task.DeferredCall(0f, this.game.EndCurrentStep);
 	}
 
 	private void EndThisStep()

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class SetupScene : MonoBehaviour
@@ -45,7 +44,7 @@ public class SetupScene : MonoBehaviour
 		// the change plays.
 		this.game.EndCurrentStep();
 		float delayTime = 1f;
-		Task.DeferredCall(delayTime, new Action(this.EndThisStep));
+		Task.DeferredCall(delayTime, this.EndThisStep);
 	}
 
 	public void EndThisStep()

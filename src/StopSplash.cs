@@ -22,7 +22,7 @@ public class StopSplash : MonoBehaviour {
         if (!showedSplash) {
             Debug.Log("Splash");
             splashTween.Sample(0, false);
-            Task.DeferredCall(1.0f, new System.Action(splashTween.PlayForward));
+            Task.DeferredCall(1.0f, splashTween.PlayForward);
         }
         showedSplash = true;
 
