@@ -32,34 +32,16 @@ public class BasicController : MonoBehaviour
 			{
 				if (seconds == 0)
 				{
-					this.timeSetup.text = string.Concat(new object[]
-					{
-						"You have ",
-						minutes,
-						(minutes <= 1) ? " minute" : " minutes"
-					});
+					this.timeSetup.text = "You have " + minutes + (minutes <= 1 ? " minute" : " minutes");
 				}
 				else
 				{
-					this.timeSetup.text = string.Concat(new object[]
-					{
-						"You have ",
-						minutes,
-						(minutes <= 1) ? " minute" : " minutes",
-						" and ",
-						seconds,
-						(seconds <= 1) ? " second" : " seconds"
-					});
+					this.timeSetup.text = "You have " + minutes + (minutes <= 1 ? " minute" : " minutes") + " and " + seconds + (seconds <= 1 ? " second" : " seconds");
 				}
 			}
 			else
 			{
-				this.timeSetup.text = string.Concat(new object[]
-				{
-					"You have ",
-					seconds,
-					(seconds <= 1) ? " second" : " seconds"
-				});
+				this.timeSetup.text = "You have " + seconds + (seconds <= 1 ? " second" : " seconds");
 			}
 			this.timeSetupTweens.Play();
 			float timeToWait = this.timeSetupTweens.LongestTween;
@@ -183,8 +165,7 @@ public class BasicController : MonoBehaviour
 	public virtual float GetRemainingTimeRatio()
 	{
 		// Returns NaN or infinity if totalGameTime is zero.
-		float ratio = this.remainingGameTime / this.totalGameTime;
-		return ratio;
+		return this.remainingGameTime / this.totalGameTime;
 	}
 
 	public void StartTimerFillUp()

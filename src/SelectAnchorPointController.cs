@@ -23,9 +23,8 @@ public class SelectAnchorPointController : MonoBehaviour
 
 	public void StartStep()
 	{
-		float delayTime = 1f;
 		// Dragging stays off for one second after the step starts.
-		Task.DeferredCall(delayTime, delegate()
+		Task.DeferredCall(1f, delegate()
 		{
 			this.canDrag = true;
 		});

@@ -43,8 +43,7 @@ public class SetupScene : MonoBehaviour
 		// The step ends at once, but hiding waits one second, so the building stays visible while
 		// the change plays.
 		this.game.EndCurrentStep();
-		float delayTime = 1f;
-		Task.DeferredCall(delayTime, this.EndThisStep);
+		Task.DeferredCall(1f, this.EndThisStep);
 	}
 
 	public void EndThisStep()
