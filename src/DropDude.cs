@@ -59,12 +59,12 @@ public class DropDude : MonoBehaviour
 	{
 		// Bodies whose name contains "Joint" are left out, so only limb bodies are made kinematic,
 		// pushed and averaged for speed.
-		Rigidbody[] temp = GetComponentsInChildren<Rigidbody>();
-		for( int i = 0; i < temp.Length; i++)
+		Rigidbody[] childBodies = GetComponentsInChildren<Rigidbody>();
+		for( int i = 0; i < childBodies.Length; i++)
 		{
-			if(!temp[i].name.Contains("Joint"))
+			if(!childBodies[i].name.Contains("Joint"))
 			{
-				rigidbodies.Add(temp[i]);
+				rigidbodies.Add(childBodies[i]);
 			}
 		}
 		

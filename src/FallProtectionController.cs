@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Calnoro.Net;
-using System;
 using Calnoro;
 
 /// <summary>
@@ -76,7 +75,6 @@ public class FallProtectionController : MonoBehaviour
 
     public FaderPanel fader;
 	private bool firstStart = true;
-	private static Action jh;
 	void Start()
 	{
 		fader.SetToBlack();

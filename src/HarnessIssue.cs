@@ -96,15 +96,15 @@ public class HarnessIssue : MonoBehaviour
 
     protected void GetTweens()
     {
-        UITweener[] comp = this.GetComponents<UITweener>();
-        UITweener[] comp2 = this.GetComponentsInParent<UITweener>();
+        UITweener[] ownTweens = this.GetComponents<UITweener>();
+        UITweener[] parentTweens = this.GetComponentsInParent<UITweener>();
 
         // Gathers the tweens on this object and on its parents, so clicks are blocked while any
         // surrounding UI is animating. GetComponentsInParent also includes this object, so its own
         // tweens appear twice.
-        tweensOnButton = new UITweener[comp.Length + comp2.Length];
-        comp.CopyTo(tweensOnButton, 0);
-        comp2.CopyTo(tweensOnButton, comp.Length);
+        tweensOnButton = new UITweener[ownTweens.Length + parentTweens.Length];
+        ownTweens.CopyTo(tweensOnButton, 0);
+        parentTweens.CopyTo(tweensOnButton, ownTweens.Length);
     }
 
     //If any of the button tweens are active => return true else => return false

@@ -9,13 +9,13 @@ public class MainMenu : MonoBehaviour {
 	void Start () {
 		
 		if (PlayerPrefs.HasKey("Muted")){
-			int x = PlayerPrefs.GetInt("Muted");
+			int mute = PlayerPrefs.GetInt("Muted");
 			// The stored value is 1 for sound on and 0 for muted, so it doubles as the listener
 			// volume.
-			AudioListener.volume = x;
+			AudioListener.volume = mute;
 			
 			// Stored 0 means muted, the reverse of the bool it sets.
-			DataSaver.muted = x == 0;
+			DataSaver.muted = mute == 0;
 		}
 		
 	}

@@ -70,10 +70,10 @@ public class SelectConnectionDeviceController : MonoBehaviour
 			{
 				this.currentPrefab = UnityEngine.Object.Instantiate<GameObject>(this._concrete_18ft_atGrade);
 			}
-			int goodIndx2 = UnityEngine.Random.Range(0, this._concrete2_GoodLanyardButtons.Count);
-			int badIndx2 = UnityEngine.Random.Range(0, this._concrete2_BadLanyardButtons.Count);
-			this._concrete2_GoodLanyardButtons[goodIndx2].transform.parent = this.buttonDisplayGrid.transform;
-			this._concrete2_BadLanyardButtons[badIndx2].transform.parent = this.buttonDisplayGrid.transform;
+			int goodIndx = UnityEngine.Random.Range(0, this._concrete2_GoodLanyardButtons.Count);
+			int badIndx = UnityEngine.Random.Range(0, this._concrete2_BadLanyardButtons.Count);
+			this._concrete2_GoodLanyardButtons[goodIndx].transform.parent = this.buttonDisplayGrid.transform;
+			this._concrete2_BadLanyardButtons[badIndx].transform.parent = this.buttonDisplayGrid.transform;
 		}
 		else if (GameStateData.instance.bridgeType == BridgeType.ConcreteRebar)
 		{
@@ -94,10 +94,10 @@ public class SelectConnectionDeviceController : MonoBehaviour
 				this.currentPrefab = UnityEngine.Object.Instantiate<GameObject>(this._concrete_18ft_Guardrail);
 				this.currentHeight += 3f;
 			}
-			int goodIndx3 = UnityEngine.Random.Range(0, this._concrete3_GoodLanyardButtons.Count);
-			int badIndx3 = UnityEngine.Random.Range(0, this._concrete3_BadLanyardButtons.Count);
-			this._concrete3_GoodLanyardButtons[goodIndx3].transform.parent = this.buttonDisplayGrid.transform;
-			this._concrete3_BadLanyardButtons[badIndx3].transform.parent = this.buttonDisplayGrid.transform;
+			int goodIndx = UnityEngine.Random.Range(0, this._concrete3_GoodLanyardButtons.Count);
+			int badIndx = UnityEngine.Random.Range(0, this._concrete3_BadLanyardButtons.Count);
+			this._concrete3_GoodLanyardButtons[goodIndx].transform.parent = this.buttonDisplayGrid.transform;
+			this._concrete3_BadLanyardButtons[badIndx].transform.parent = this.buttonDisplayGrid.transform;
 		}
 		else if (GameStateData.instance.bridgeType == BridgeType.SteelStandard)
 		{
@@ -117,10 +117,10 @@ public class SelectConnectionDeviceController : MonoBehaviour
 			{
 				this.currentPrefab = UnityEngine.Object.Instantiate<GameObject>(this._steel_30ft_AtGrade);
 			}
-			int goodIndx4 = UnityEngine.Random.Range(0, this._steel1_GoodLanyardButtons.Count);
-			int badIndx4 = UnityEngine.Random.Range(0, this._steel1_BadLanyardButtons.Count);
-			this._steel1_GoodLanyardButtons[goodIndx4].transform.parent = this.buttonDisplayGrid.transform;
-			this._steel1_BadLanyardButtons[badIndx4].transform.parent = this.buttonDisplayGrid.transform;
+			int goodIndx = UnityEngine.Random.Range(0, this._steel1_GoodLanyardButtons.Count);
+			int badIndx = UnityEngine.Random.Range(0, this._steel1_BadLanyardButtons.Count);
+			this._steel1_GoodLanyardButtons[goodIndx].transform.parent = this.buttonDisplayGrid.transform;
+			this._steel1_BadLanyardButtons[badIndx].transform.parent = this.buttonDisplayGrid.transform;
 		}
 		else if (GameStateData.instance.bridgeType == BridgeType.SteelCrossArms)
 		{
@@ -142,10 +142,10 @@ public class SelectConnectionDeviceController : MonoBehaviour
 				// A cross-arm strap sits below deck, so the height drops: 17 - 4.5 = 12.5.
 				this.currentHeight -= 4.5f;
 			}
-			int goodIndx5 = UnityEngine.Random.Range(0, this._steel2_GoodLanyardButtons.Count);
-			int badIndx5 = UnityEngine.Random.Range(0, this._steel2_BadLanyardButtons.Count);
-			this._steel2_GoodLanyardButtons[goodIndx5].transform.parent = this.buttonDisplayGrid.transform;
-			this._steel2_BadLanyardButtons[badIndx5].transform.parent = this.buttonDisplayGrid.transform;
+			int goodIndx = UnityEngine.Random.Range(0, this._steel2_GoodLanyardButtons.Count);
+			int badIndx = UnityEngine.Random.Range(0, this._steel2_BadLanyardButtons.Count);
+			this._steel2_GoodLanyardButtons[goodIndx].transform.parent = this.buttonDisplayGrid.transform;
+			this._steel2_BadLanyardButtons[badIndx].transform.parent = this.buttonDisplayGrid.transform;
 		}
 		else if (GameStateData.instance.bridgeType == BridgeType.Piers)
 		{
@@ -164,10 +164,10 @@ public class SelectConnectionDeviceController : MonoBehaviour
 			{
 				this.currentPrefab = UnityEngine.Object.Instantiate<GameObject>(this._pier_18ft_AtGrade);
 			}
-			int goodIndx6 = UnityEngine.Random.Range(0, this._piers1_GoodLanyardButtons.Count);
-			int badIndx6 = UnityEngine.Random.Range(0, this._piers1_BadLanyardButtons.Count);
-			this._piers1_GoodLanyardButtons[goodIndx6].transform.parent = this.buttonDisplayGrid.transform;
-			this._piers1_BadLanyardButtons[badIndx6].transform.parent = this.buttonDisplayGrid.transform;
+			int goodIndx = UnityEngine.Random.Range(0, this._piers1_GoodLanyardButtons.Count);
+			int badIndx = UnityEngine.Random.Range(0, this._piers1_BadLanyardButtons.Count);
+			this._piers1_GoodLanyardButtons[goodIndx].transform.parent = this.buttonDisplayGrid.transform;
+			this._piers1_BadLanyardButtons[badIndx].transform.parent = this.buttonDisplayGrid.transform;
 		}
 		// Every bridge type must have set currentPrefab above; an unknown type leaves it unset
 		// here.
