@@ -290,8 +290,7 @@ public class DropDude : MonoBehaviour
 			slope *= -1;
 		}
 		
-		// Converts radians to degrees; 360/(2π) is about 57.3.
-		float angleOfRay = (360f/(2*Mathf.PI))*Mathf.Atan(slope);
+		float angleOfRay = Mathf.Rad2Deg*Mathf.Atan(slope);
 		col.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angleOfRay));
 		
 		
