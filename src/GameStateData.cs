@@ -177,7 +177,7 @@ public class GameStateData : MonoBehaviour
                     "Never string two lanyards together."));
             }
 
-            // This flag is set here but is not read anywhere in the code shown.
+            // This flag is set here but never read.
             outerSafetyFactorCheck = true;
         }
         else if (fallHeight < fallDistance)
